@@ -649,8 +649,20 @@ public class CutsceneManager : MonoBehaviour
 		_writingInProgress = false;
 	}
 
+	/// <summary>
+	/// Hands the voice blip of each listed character (comma-separated) that has one to the
+	/// AudioPlayer, so WriteDialogByLetter can play it by name.
+	/// </summary>
 	void LoadCharacterSounds(string _characters)
 	{
+		foreach (string _name in (_characters ?? "").Split(','))
+		{
+			string _textSound;
+			if (_CHARACTERTEXTSOUND.TryGetValue(_name.Trim(), out _textSound))
+			{
+				_audioPlayer.AddNewClip(Resources.Load("Sounds/" + _textSound) as AudioClip);
+			}
+		}
 	}
 
 	/// <summary>
@@ -758,9 +770,7 @@ public class CutsceneManager : MonoBehaviour
 			_stringParams = _parameters.Split(',');
 			
 			for(int i = 0; i < _stringParams.Length; i++){
-				// Dots turn into commas before parsing, so this relies on a culture whose decimal
-				// separator is a comma.
-				if(float.TryParse(_stringParams[i].ToString().Replace(".",","), out resultArg)){
+				if(float.TryParse(_stringParams[i].ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out resultArg)){
 					parameters[i] = System.Convert.ChangeType(resultArg, typeof(float));
 				}
 				else{
