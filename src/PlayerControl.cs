@@ -209,7 +209,7 @@ public class PlayerControl : MonoBehaviour
         }
         else if (collision.CompareTag("PlayerPosDialog") && _npcClicked)
         {
-            _cutsceneManagerScript.StartCoroutine(_cutsceneManagerScript.PlayCutscene(_gameManagerScript._currentDay.ToString(), "Dialogue", "extraDialogue", _hintsExtra.ToString()));
+            StartCoroutine(_cutsceneManagerScript.PlayCutscene(_gameManagerScript._currentDay.ToString(), "Dialogue", "extraDialogue", _hintsExtra.ToString()));
             _npcClicked = false;
             _anim.SetBool("Walk", false);
             _gameManagerScript.SetCannotMovePlayer(true);
@@ -233,7 +233,7 @@ public class PlayerControl : MonoBehaviour
         }
         else if (collision.CompareTag("PlayerPosDialog") && _npcClicked)
         {
-            _cutsceneManagerScript.StartCoroutine(_cutsceneManagerScript.PlayCutscene(_gameManagerScript._currentDay.ToString(), "Dialogue", "extraDialogue", _hintsExtra.ToString()));
+            StartCoroutine(_cutsceneManagerScript.PlayCutscene(_gameManagerScript._currentDay.ToString(), "Dialogue", "extraDialogue", _hintsExtra.ToString()));
             _npcClicked = false;
             _anim.SetBool("Walk", false);
             _gameManagerScript.SetCannotMovePlayer(true);

@@ -98,9 +98,6 @@ namespace UnityEngine
 		public Vector3 position;
 		public Transform parent { get; private set; }
 		public Transform root => parent == null ? this : parent.root;
-		public int childCount => _children.Count;
-
-		public Transform GetChild(int index) => _children[index];
 
 		public void SetParent(Transform newParent)
 		{

@@ -166,7 +166,6 @@ namespace UnityEngine
 
 	public class SpriteRenderer : Behaviour
 	{
-		public Sprite sprite;
 		public bool flipX;
 	}
 
