@@ -23,8 +23,7 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target)
 		{
-			var g = target as GameObject ?? (target as Component)?.gameObject;
-			if (g) g.transform.root.gameObject._kept = true;
+			if (target is GameObject g) g.transform.root.gameObject._kept = true;
 		}
 	}
 
