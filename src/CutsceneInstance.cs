@@ -23,7 +23,7 @@ public class CutsceneInstance : ScriptableObject
         var serializer = new XmlSerializer(typeof(CutsceneInstance));
         Debug.Log("Path: " + path);
         // Throws if the file is missing; the stream is closed once parsing ends.
-        using (var stream = new FileStream(path, FileMode.Open))
+        using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read))
         {
             return serializer.Deserialize(stream) as CutsceneInstance;
         }

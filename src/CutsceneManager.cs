@@ -232,15 +232,15 @@ public class CutsceneManager : MonoBehaviour
 						StartCoroutine(FadeOutDetail(evn._fadeRate));
 						break;
 					case "text":
-						// Only text and wait events block the loop; image, fade and audio events
-						// start and continue at once, overlapping what follows.
+						// Only text, hideText and wait events block the loop; image, fade and audio
+						// events start and continue at once, overlapping what follows.
 						yield return StartCoroutine(WriteDialogByLetter(evn._text, evn._character, evn._textSpeed));
 						break;
 					case "moveText":
 						MoveTextBox(evn._xCoord, evn._yCoord);
 						break;
 					case "hideText":
-						StartCoroutine(FadeOutText(evn._fadeRate));
+						yield return StartCoroutine(FadeOutText(evn._fadeRate));
 						break;
 					case "bgm":
 						ChangeBgm(evn._bgmSrc, evn._volume, evn._fade);
@@ -511,15 +511,14 @@ public class CutsceneManager : MonoBehaviour
 	IEnumerator FadeInPanel(float _fadeRate = 1f){
 		float targetAlpha = 1;
 
-		// Reads GameManager from this same object, not from _gameManagerScript.
-		GetComponent<GameManager>()._titlePanel.SetActive(true);
-		Color curColor = GetComponent<GameManager>()._titlePanel.GetComponent<Image>().color;
+		_gameManagerScript._titlePanel.SetActive(true);
+		Color curColor = _gameManagerScript._titlePanel.GetComponent<Image>().color;
 
 		while(curColor.a < targetAlpha)
 		{
 			curColor.a += _fadeRate * Time.deltaTime;
 			//sprite by reference, changing this one changes asset
-			GetComponent<GameManager>()._titlePanel.GetComponent<Image>().color = curColor; 
+			_gameManagerScript._titlePanel.GetComponent<Image>().color = curColor; 
 			yield return null; 
 		}
 		

@@ -47,9 +47,9 @@ public class PlayerControl : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // While walking to an interactive object, mouse clicks do not change the target; movement
-        // simply continues.
-        if (!_interactiveObjectClicked)
+        // While walking to an interactive object, the character or the dialogue spot, mouse clicks
+        // do not change the target that the click handler set; movement simply continues.
+        if (!_interactiveObjectClicked && !_npcClicked && !_startItemDialog)
         {
             if (Input.GetMouseButtonDown(0) && !_gameManagerScript._cannotMovePlayer)
             {

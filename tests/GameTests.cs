@@ -51,6 +51,15 @@ public class GameTests
 		Talk();
 	}
 
+	/// <summary>Plays the given events as the current day's title cutscene on the title panel's own CutsceneManager.</summary>
+	static void PlayOnTitlePanel(string events)
+	{
+		GM._titlePanel.SetActive(true);
+		var titles = GM._titlePanel.GetComponent<CutsceneManager>();
+		titles._textSources = new[] { new TextAsset($"<CutsceneCollection><Cutscenes><Day id=\"{GM._currentDay}\"><Scene type=\"initialDialogue\">{events}</Scene></Day></Cutscenes></CutsceneCollection>") };
+		GM.StartCoroutine(titles.PlayCutscene(GM._currentDay.ToString(), "Title"));
+	}
+
 	[Fact]
 	public void Menu_plays_its_music_and_hover_sound_and_starts_and_exits()
 	{
@@ -120,7 +129,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void Cutscene_wait_event_holds_the_next_event()
+	public void Cutscene_wait_and_hide_text_events_hold_the_next_event()
 	{
 		Game.Boot();
 		GM._currentDay = 1;
@@ -129,6 +138,12 @@ public class GameTests
 		Assert.Equal(1f, panel.color.a);
 		Do("wait 1");
 		Assert.True(panel.color.a < 1f);
+		Do("wait 1");
+		PlayOnTitlePanel("<Event type=\"text\" text=\"One\" waitForInput=\"false\" /><Event type=\"hideText\" waitForInput=\"false\" />"
+			+ "<Event type=\"text\" text=\"Two\" waitForInput=\"false\" />");
+		Do("wait 2");
+		var title = GameObject.FindWithTag("TitleText").GetComponent<TMP_Text>();
+		Assert.Equal(("Two", 1f), (title.text, title.color.a));
 	}
 
 	[Fact]
@@ -238,6 +253,8 @@ public class GameTests
 			Do("click 720 350", "wait 5");
 			Assert.Equal(Line("3", "extraDialogue", Math.Min(talk, 5).ToString()), Dialogue);
 			Talk();
+			Do("wait 1.5");
+			Assert.Equal(new Vector2(2.8f, 0.5f), (Vector2)Player.transform.position);
 			Assert.Equal((Math.Min(talk + 1, 5), Math.Min(talk + 1, 4)), (Player._hintsExtra, Player._hintsSimilar));
 		}
 		Do("click 380 450", "wait 3", "click 720 350", "wait 6");
@@ -263,6 +280,9 @@ public class GameTests
 		Do("wait 2");
 		Assert.Equal("DAY2", Music);
 		Assert.Equal("Lily", Visitor);
+		PlayOnTitlePanel("<Event type=\"fadeInPanel\" waitForInput=\"false\" />");
+		Do("wait 1.5");
+		Assert.Equal(3, GM._currentDay);
 	}
 
 	[Fact]
