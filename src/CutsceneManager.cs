@@ -609,7 +609,7 @@ public class CutsceneManager : MonoBehaviour
 		}
 		_tmpComponent.maxVisibleCharacters = 0;
 
-		_tmpComponent.text = $"{ text }";
+		_tmpComponent.text = text;
 		
 		_writingInProgress = true;
 
@@ -764,13 +764,12 @@ public class CutsceneManager : MonoBehaviour
 			_functionName = _functionName.Substring(0, _functionName.IndexOf("("));
 
 			parameters = new object[_parameters.Count(f => f == ',') + 1];
-			_stringParams = new object[_parameters.Count(f => f == ',') + 1];
 
 			_stringParams = _parameters.Split(',');
 			
 			for(int i = 0; i < _stringParams.Length; i++){
 				if(float.TryParse(_stringParams[i].ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out resultArg)){
-					parameters[i] = System.Convert.ChangeType(resultArg, typeof(float));
+					parameters[i] = resultArg;
 				}
 				else{
 					parameters[i] = _stringParams[i];
