@@ -25,7 +25,7 @@ public class CutsceneManager : MonoBehaviour
 	/// A voice blip plays once every this many revealed letters, so with 2 a 10-letter line plays 5
 	/// blips.
 	/// </summary>
-	const int _TIMEPERTEXTSOUND = 2;
+	const int _LETTERSPERTEXTSOUND = 2;
 	const float _TEXTSOUNDVOLUME = 0.2f;
 
 	readonly System.Collections.Generic.Dictionary<string, string> _COLORPALETTE = new System.Collections.Generic.Dictionary<string, string>
@@ -629,9 +629,9 @@ public class CutsceneManager : MonoBehaviour
 			// Increment the letter count
 			visibleCount += 1;
 
-			// Increment the sound count to play the sound the proper amount of times to match the TIMEPERTEXTSOUND
+			// Increment the sound count to play the sound the proper amount of times to match _LETTERSPERTEXTSOUND
 			_currSound++;
-			if (_currSound == _TIMEPERTEXTSOUND)
+			if (_currSound == _LETTERSPERTEXTSOUND)
 			{
 				_currSound = 0;
 				string _textSound;
