@@ -1,5 +1,5 @@
-// One test a job of ../shared/GAME.md, played through the scenes that play/ builds with the same
-// typed commands, then the rules those jobs rest on.
+// One test for each thing a player does, played through the scenes that play/ builds with the
+// same typed commands, then the rules those rest on.
 using System;
 using System.IO;
 using System.Linq;
